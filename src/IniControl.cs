@@ -61,11 +61,9 @@ namespace IniFiles
 		/// <returns></returns>
 		public static bool IsExist(string filePath, bool flag)
 		{
-			bool isEx;
 			// File.Exists returns false for null, empty or unreadable paths too. With flag set,
 			// those reach CreateText.
-			isEx = File.Exists(filePath);
-			if (!isEx)
+			if (!File.Exists(filePath))
 			{
 				if(flag) //flag==true时，在文件不存在情况下，自动创建！
 				{
@@ -128,8 +126,7 @@ namespace IniFiles
 			int bufLen = GetPrivateProfileString(section,key,def, Buffer,Buffer.GetUpperBound(0),filePath);
 			// Code page 0 is the system ANSI code page. It matches the bytes the ANSI import
 			// writes, so non-ASCII text decodes as long as it exists in that code page.
-			string s = Encoding.GetEncoding(0).GetString(Buffer,0,bufLen);
-			return s;
+			return Encoding.GetEncoding(0).GetString(Buffer,0,bufLen);
 		}
 
 		/// <summary>
@@ -220,23 +217,20 @@ namespace IniFiles
 		{
 			StringCollection sections=new StringCollection();
 			Byte[] Buffer=new Byte[65535];
-			int bufLen=0;
 			// With section and key both null, the buffer receives every section name, each
 			// followed by a zero byte. The caller splits it on those zeros.
-			bufLen = GetPrivateProfileString(null, null, null,Buffer, Buffer.GetUpperBound(0),filePath);
+			int bufLen = GetPrivateProfileString(null, null, null,Buffer, Buffer.GetUpperBound(0),filePath);
             if (bufLen != 0)
             {
                 int start = 0;
                 int i;
-                string s;
                 for (i = 0; i < bufLen; i++)
                 {
                     // Requiring i - start > 0 skips empty runs, so the trailing zero never adds an
                     // empty name.
                     if ((Buffer[i] == 0) && ((i - start) > 0))
                     {
-                        s = Encoding.GetEncoding(0).GetString(Buffer, start, i - start);
-                        sections.Add(s);
+                        sections.Add(Encoding.GetEncoding(0).GetString(Buffer, start, i - start));
                         start = i + 1;
                     }
                 }
@@ -261,13 +255,11 @@ namespace IniFiles
             {
                 int start = 0;
                 int i;
-                string s;
                 for (i = 0; i < bufLen; i++)
                 {
                     if ((Buffer[i] == 0) && ((i - start) > 0))
                     {
-                        s = Encoding.GetEncoding(0).GetString(Buffer, start, i - start);
-                        keys.Add(s);
+                        keys.Add(Encoding.GetEncoding(0).GetString(Buffer, start, i - start));
                         start = i + 1;
                     }
                 }
