@@ -177,12 +177,12 @@ namespace IniFiles
 		/// <returns></returns>
         public static bool ReadBool(string section, string key, bool def, string filePath)
 		{
-			string intStr = ReadString(section, key, Convert.ToString(def), filePath);
+			string boolStr = ReadString(section, key, Convert.ToString(def), filePath);
 			try
 			{
 				// Only "True" or "False" parse, in any letter case. Values like "1" or "yes" yield
 				// def.
-				return Convert.ToBoolean(intStr);
+				return Convert.ToBoolean(boolStr);
 			}
 			catch
 			{
